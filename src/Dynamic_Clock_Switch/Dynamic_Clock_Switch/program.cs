@@ -42,16 +42,16 @@ namespace chkenv
                 }
                 if (disk["SpindleSpeed"] != null)
                 {
-                    uint deivceSpindleSpeed;
+                    uint deviceSpindleSpeed;
                     //回転数取得できたら、uint変換を試す
-                    if (uint.TryParse(disk["SpindleSpeed"].ToString(), out deivceSpindleSpeed))
+                    if (uint.TryParse(disk["SpindleSpeed"].ToString(), out deviceSpindleSpeed))
                     {
-                        if (deivceSpindleSpeed == uint.MaxValue || deivceSpindleSpeed == 0)
+                        if (deviceSpindleSpeed == uint.MaxValue || deviceSpindleSpeed == 0)
                         {
                         }
                         else
                         {
-                            string.Format("{0}RPM", deivceSpindleSpeed);
+                            string.Format("{0}RPM", deviceSpindleSpeed);
                         }
                     }
                 }
